@@ -116,6 +116,21 @@ namespace Agilent.SignalStudio.Tests
 		}
 
 		[Fact]
+		public void InstanceStartsAfterFirstExitsWhileSecondIsOpen()
+		{
+			using(Mutex second = new Mutex(false, "SIGNAL_STUDIO_SINGLE_INSTANCE"))
+			{
+				for(int i = 0; i < 2; i++)
+				{
+					Thread thread = StartMain();
+					MainForm mainForm = WaitForForm<MainForm>();
+					mainForm.BeginInvoke(new MethodInvoker(mainForm.Close));
+					Assert.True(thread.Join(10000));
+				}
+			}
+		}
+
+		[Fact]
 		public void MainWindowStartsServerThatRemoteCallerReachesAndExitEndsProgram()
 		{
 			Thread thread = StartMain();

@@ -30,9 +30,9 @@ namespace Agilent.SignalStudio.App
 				{
 					System.Diagnostics.Debug.WriteLine("Start to check the running instance.");
 					// A zero timeout makes this a non-blocking test; only the first instance owns
-					// the mutex, and it keeps ownership until the using block ends after the main
-					// window closes.
-					if (mutex.WaitOne(0, false))
+					// the mutex, and it releases ownership after the main window closes.
+					bool ownsMutex = mutex.WaitOne(0, false);
+					if (ownsMutex)
 					{
 						System.Diagnostics.Debug.WriteLine("--> No one running.");
 						//
@@ -56,6 +56,10 @@ namespace Agilent.SignalStudio.App
 					}
 
 					System.Windows.Forms.Application.Run(new MainForm());
+					if (ownsMutex)
+					{
+						mutex.ReleaseMutex();
+					}
 
 				} //end of "using (Mutex mutex = new Mutex(bool, string))"
 			}
