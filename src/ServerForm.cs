@@ -67,8 +67,6 @@ namespace Agilent.SignalStudio
 			// Constructor of .NET-Remoting service object
 			//
 			Type t = typeof(Agilent.SignalStudio.N7623.API);
-			// This array is not used further; construction goes through Activator below.
-			ConstructorInfo[] ci = t.GetConstructors(BindingFlags.NonPublic | BindingFlags.Instance );
 			// The constructor is non-public, so reflection with NonPublic binding is needed. The
 			// service object is created in server mode on the given port, and if the cast fails
 			// m_api is null and the next line throws.
