@@ -9,7 +9,7 @@ using System.Reflection;	//for BindingFlags.NonPublic, Instance
 namespace Agilent.SignalStudio
 {
 	/// <summary>
-	/// Summary description for SeverForm.
+	/// Summary description for ServerForm.
 	/// </summary>
 	public class ServerForm : System.Windows.Forms.Form
 	{
@@ -32,8 +32,8 @@ namespace Agilent.SignalStudio
 		//UI
 		private System.Windows.Forms.Button m_Button;
 		//
-		private string m_ApplicatoinName = "application name";
-		private string m_ApplicatoinVersion = "application version";
+		private string m_ApplicationName = "application name";
+		private string m_ApplicationVersion = "application version";
 		private string m_ServerHostName = "host name";
 		private int	m_PortNumber = -1;
 		//remoting objects
@@ -78,8 +78,8 @@ namespace Agilent.SignalStudio
 				CultureInfo.InvariantCulture) as Agilent.SignalStudio.N7623.API;
 
 			//get application name & version
-			m_ApplicatoinName = m_api.ApplicationName;
-			m_ApplicatoinVersion = m_api.ApplicationVersion;
+			m_ApplicationName = m_api.ApplicationName;
+			m_ApplicationVersion = m_api.ApplicationVersion;
 			// The port comes from the caller, not from the service object, so the grid shows the
 			// requested port.
 			m_PortNumber = portNumber;
@@ -87,7 +87,7 @@ namespace Agilent.SignalStudio
 			m_ServerHostName =  Dns.GetHostName();
 
 			//set form as serever
-			this.Text = ApplicatoinName;
+			this.Text = ApplicationName;
 
 			//
 			// Set Property Grid
@@ -213,8 +213,8 @@ namespace Agilent.SignalStudio
 			Close();
 		}
 
-		public string ApplicatoinName { get{ return m_ApplicatoinName ;} }
-		public string ApplicatoinVersion { get{ return m_ApplicatoinVersion ;} }
+		public string ApplicationName { get{ return m_ApplicationName ;} }
+		public string ApplicationVersion { get{ return m_ApplicationVersion ;} }
 		public string ServerHostName {get {return m_ServerHostName;} }
 		public int	  PortNumber	{get {return m_PortNumber;} }
 			
@@ -240,12 +240,12 @@ namespace Agilent.SignalStudio
 			m_bag.SetValue += new Agilent.SignalStudio.PropertySupport.PropertySpecEventHandler(this.m_Bag_SetValue);
 
 			//string table here
-			m_P_AppName = new Agilent.SignalStudio.PropertySupport.PropertySpec(m_AppN_T, typeof(string), m_Grp_T, m_AppN_D, ApplicatoinName);
+			m_P_AppName = new Agilent.SignalStudio.PropertySupport.PropertySpec(m_AppN_T, typeof(string), m_Grp_T, m_AppN_D, ApplicationName);
 			// Every row is read-only, so SetValue never needs to store anything.
 			m_P_AppName.Attributes = new Attribute[] {ReadOnlyAttribute.Yes};
 			m_bag.Properties.Add(m_P_AppName);
 
-			m_P_AppVersion = new Agilent.SignalStudio.PropertySupport.PropertySpec(m_AppV_T, typeof(string), m_Grp_T, m_AppV_D, ApplicatoinVersion);
+			m_P_AppVersion = new Agilent.SignalStudio.PropertySupport.PropertySpec(m_AppV_T, typeof(string), m_Grp_T, m_AppV_D, ApplicationVersion);
 			m_P_AppVersion.Attributes = new Attribute[] {ReadOnlyAttribute.Yes};
 			m_bag.Properties.Add(m_P_AppVersion);
 
@@ -271,8 +271,8 @@ namespace Agilent.SignalStudio
 			// label and the case it matches; a name that matches nothing leaves the value unset.
 			switch(e.Property.Name)
 			{
-				case m_AppN_T	:	e.Value = ApplicatoinName;		break;
-				case m_AppV_T	:	e.Value = ApplicatoinVersion;	break;
+				case m_AppN_T	:	e.Value = ApplicationName;		break;
+				case m_AppV_T	:	e.Value = ApplicationVersion;	break;
 				case m_Host_T	:	e.Value = ServerHostName;		break;
 				case m_Port_T	:	e.Value = PortNumber;			break;
 				default:break;
